@@ -166,7 +166,9 @@ public static class Programa
 			}
 			linea += " " + cosa + ",";
 		}
-		Console.WriteLine(linea.TrimEnd(','));
+		if (linea != " ") {
+			Console.WriteLine(linea.TrimEnd(','));
+		}
 	}
 
 	static string describe(GameObject objeto)
