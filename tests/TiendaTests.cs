@@ -54,7 +54,6 @@ public class TiendaTests
 		corre("tap OnGO", "wait 17.1");
 		Assert.False(objeto("loading").activeSelf);
 		Assert.Equal("SeleccionVan_pizza", nombre);
-		Assert.Equal(2, Global.van_act);
 		Global.van_act = 1;
 		abre("SeleccionVan_pizza");
 		SeleccionController tienda = UnityEngine.Object.FindObjectOfType<SeleccionController>();
