@@ -91,7 +91,7 @@ public class JuegoController : MonoBehaviour
 		oculta_todos_pedidos ();
 		if (Global.modo_juego == 1) {
 			//cojo uno al azar y lo establezco como nuevo pedido
-			int  nuevo_pedido = UnityEngine.Random.Range(1, pedidos.Length);
+			int  nuevo_pedido = UnityEngine.Random.Range(1, pedidos.Length + 1);
 			Global.pos_pedido_act = nuevo_pedido-1;
 			pedidos[Global.pos_pedido_act].SetActive(true);
 		} else if (Global.modo_juego == 2) {
@@ -104,7 +104,7 @@ public class JuegoController : MonoBehaviour
 			} else {
 				//guardo la pizza en la cama
 				pizza_recoger.SetActive(false);
-				int  nuevo_pedido = UnityEngine.Random.Range(1, pedidos.Length);
+				int  nuevo_pedido = UnityEngine.Random.Range(1, pedidos.Length + 1);
 				Global.pos_pedido_act = nuevo_pedido-1;
 				pedidos[Global.pos_pedido_act].SetActive(true);
 			}
