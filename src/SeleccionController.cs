@@ -177,10 +177,14 @@ public class SeleccionController : MonoBehaviour
 
 	void OnDisable()
 	{
-		if (AndroidNativeFunctions.isConnectInternet ()) {
+		if (tiene_publi_video) {
 			this.rewardBasedVideo.OnAdLoaded -= HandleRewardBasedVideoLoaded_v;
+			this.rewardBasedVideo.OnAdFailedToLoad -= HandleRewardBasedVideoFailedToLoad_v;
+			this.rewardBasedVideo.OnAdOpening -= HandleRewardBasedVideoOpened_v;
+			this.rewardBasedVideo.OnAdStarted -= HandleRewardBasedVideoStarted_v;
 			this.rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded_v;
 			this.rewardBasedVideo.OnAdClosed -= HandleRewardBasedVideoClosed_v;
+			this.rewardBasedVideo.OnAdLeavingApplication -= HandleRewardBasedVideoLeftApplication_v;
 		}
 	}
 	
@@ -429,6 +433,10 @@ public class SeleccionController : MonoBehaviour
 	public void OnVideo()
 	{
 		if (AndroidNativeFunctions.isConnectInternet()) {
+			// A scene opened offline fetches the ad once the connection is back.
+			if (!tiene_publi_video) {
+				init_video ();
+			}
 			if (this.rewardBasedVideo.IsLoaded()) {
 				rewardBasedVideo.Show();
 				emergente_unlock.SetActive (false);

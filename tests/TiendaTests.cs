@@ -119,4 +119,23 @@ public class TiendaTests
 		tienda.HandleRewardBasedVideoClosed_v(null, EventArgs.Empty);
 		Assert.Equal(100, PlayerPrefs.GetInt("dineroFull", 0));
 	}
+
+	[Fact]
+	public void A_shop_opened_offline_takes_the_video_and_can_be_left_once_the_connection_returns()
+	{
+		try {
+			AndroidNativeFunctions.connected = false;
+			abre_tienda(0, 1, 1);
+			AndroidNativeFunctions.connected = true;
+			corre("key Escape");
+			Assert.Equal("Modo_pizza", nombre);
+			AndroidNativeFunctions.connected = false;
+			abre_tienda(0, 1, 1);
+			AndroidNativeFunctions.connected = true;
+			corre("tap OnVideo");
+			Assert.Equal("100$", texto("dinerito"));
+		} finally {
+			AndroidNativeFunctions.connected = null;
+		}
+	}
 }
