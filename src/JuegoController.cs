@@ -31,7 +31,7 @@ public class JuegoController : MonoBehaviour
 	public GameObject pizza_recoger;
 	private int contador_pasadas;
 	private bool es_primera_pasada = true;
-	public UnityEngine.GameObject[] pedidos = new GameObject[60];
+	public GameObject[] pedidos = new GameObject[60];
 	// Use this for initialization
 	void Start()
 	{
